@@ -93,7 +93,7 @@ public class LevelManager : MonoBehaviour
         Resources.UnloadUnusedAssets();
         // The level index is 1-based with two digits, for example index 0 replaces [XX] with "01".
         levelResourceName = LevelResourceNameTemplate.Replace("[XX]", (CurrentLevelIndex+1).ToString("00"));
-        CurrentDifLvl = Resources.Load("DifficultyLevels\\" + levelResourceName, typeof(DifficultyLevel)) as DifficultyLevel;
+        CurrentDifLvl = Resources.Load("DifficultyLevels/" + levelResourceName, typeof(DifficultyLevel)) as DifficultyLevel;
     }
 
     #region MODULE MANAGEMENT
