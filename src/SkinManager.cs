@@ -300,7 +300,7 @@ public class SkinManager : ILoaderData
 
             //Guardando en memoria
             PlayerPrefs.SetInt(skin.SkinID + "_desbloqueada", SessionData.IsSkinLocked[skin.SkinID] ? 0 : 1);
-            PlayerPrefs.SetInt(skin.SkinID + "_equippedonce", skin.EquippedOnce ? 1 : 0);
+            PlayerPrefs.SetInt(skin.SkinID + "_equippedonce", skin.EquippedOnce ? 0 : 1);
         }
 
         PlayerPrefs.SetString("last_save_date", System.DateTime.Now.ToString("g"));
@@ -558,9 +558,7 @@ public class SkinManager : ILoaderData
         if (result == null)
         {
             result = GetSkin("sk000");
-            // Passes SkinName rather than SkinID, so the equip only succeeds when the default
-            // skin's name matches its ID.
-            EquipSkin(result.SkinName);
+            EquipSkin(result.SkinID);
         }
 
         Instance.SaveData();

@@ -56,6 +56,20 @@ namespace UnityEngine
 			assets[path] = asset;
 		}
 
+		/// <summary>Every live object, in creation order (not prefabs).</summary>
+		public static IReadOnlyList<GameObject> Objects { get { return objects; } }
+
+		/// <summary>Makes an object and its children a prefab asset: out of every scene, never active, only copied.</summary>
+		public static GameObject MakePrefab(GameObject go)
+		{
+			foreach (Transform t in Walk(go.transform).ToList())
+			{
+				t.gameObject.asset = true;
+				objects.Remove(t.gameObject);
+			}
+			return go;
+		}
+
 		/// <summary>Loads a scene at once (the host's first scene).</summary>
 		public static void Boot(string scene) { LoadNow(scene); }
 
@@ -412,7 +426,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+					if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
 						yield return f;
 		}
 

@@ -120,7 +120,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelf = true, persistent;
+		internal bool activeSelf = true, persistent, asset;
 		Transform m_Transform;
 		public string tag { get; set; } = "Untagged";
 
@@ -151,7 +151,7 @@ namespace UnityEngine
 			get
 			{
 				for (Transform t = m_Transform; t != null; t = t.parent)
-					if (!t.gameObject.activeSelf) return false;
+					if (!t.gameObject.activeSelf || t.gameObject.asset) return false;
 				return !m_Destroyed;
 			}
 		}
