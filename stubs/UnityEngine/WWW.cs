@@ -47,7 +47,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return request.IsCompleted; } }
-		public override bool keepWaiting { get { return !request.IsCompleted; } }
+		/// <summary>Frames run faster than real time here, so a frame waits for the answer (up to the timeout) instead.</summary>
+		public override bool keepWaiting { get { request.Wait(client.Timeout); return !request.IsCompleted; } }
 		public string error { get { request.Wait(); return failure; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(request.Result); } }
 		public Texture2D texture { get { request.Wait(); return new Texture2D(8, 8); } }
