@@ -34,7 +34,7 @@ namespace Example
 
 			RateUsPopups = new List<CTA_TwoButtons>
 			{
-				Popup("ENJOYING THE GAME?", "DO YOU LIKE FLYING THROUGH HELL?", "", "YES!", "NOT REALLY"),
+				Popup("ENJOYING THE GAME?", "DO YOU LIKE FLYING THROUGH HELL?", "", "NOT REALLY", "YES!"),
 				Popup("RATE US", "THEN PLEASE RATE US ON THE STORE.", "IT ONLY TAKES A MOMENT.", "LATER", "RATE"),
 				Popup("FEEDBACK", "WOULD YOU TELL US WHAT TO IMPROVE?", "", "NO, THANKS", "SEND E-MAIL")
 			};

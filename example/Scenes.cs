@@ -58,7 +58,7 @@ namespace Example
 				"crossPromotionPanel>crossPromotionCanvas", "crossPromotionInterstitialCloseButton>crossPromotionCanvas", "crossPromotionImage>crossPromotionCanvas");
 			Set(ads, "adTimesPerDeaths", new[] { new AdTimePerDeaths { time = 120, minDeaths = 1 }, new AdTimePerDeaths { time = 90, minDeaths = 3 }, new AdTimePerDeaths { time = 60, minDeaths = 6 } },
 				"loadRewardedTimeLimit", 5f, "minutesWithAdsTemporalyRemoved", 1f, "TimeBetweenGoldMultiplierPopups", 60f, "DeathsBetweenGoldMultiplierPopups", 3,
-				"MinimumDurationForMultiplierToAppear", 3f, "GoldMultiplier", 2, "DelayUntilPopupShowing", 0.5f, "ads", new[] { Assets.PromotedGame }, "adsBetweenCrossPromotion", 3);
+				"MinimumDurationForMultiplierToAppear", 1f, "GoldMultiplier", 2, "DelayUntilPopupShowing", 0.5f, "ads", new[] { Assets.PromotedGame }, "adsBetweenCrossPromotion", 3);
 			ads.crossPromotionCanvasButton().onClick.AddListener(ads.CrossPromotionInterstitialPressed);
 			((GameObject)Get(ads, "crossPromotionCanvas")).SetActive(false);
 
