@@ -74,7 +74,7 @@ namespace Example
 			return null;
 		}
 
-		/// <summary>"scene: NAME", then "NAME: text" for each active text and "[NAME]" for each active button.</summary>
+		/// <summary>"scene: NAME", then "NAME: text" for each active text and "[NAME]" for each active button (with its sprite).</summary>
 		public static string ScreenText()
 		{
 			List<string> lines = new List<string> { "scene: " + SceneName };
@@ -82,7 +82,11 @@ namespace Example
 			{
 				if (!go.activeInHierarchy) continue;
 				if (go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI t && t.enabled && t.text.Length > 0) lines.Add(go.name + ": " + t.text.Replace("\n", " / "));
-				if (go.GetComponent<Button>() is Button b && b.enabled) lines.Add("[" + go.name + "]" + (b.interactable ? "" : " (disabled)"));
+				if (go.GetComponent<Button>() is Button b && b.enabled)
+				{
+					Sprite sprite = go.GetComponent<Image>() != null ? go.GetComponent<Image>().sprite : null;
+					lines.Add("[" + go.name + "]" + (b.interactable ? "" : " (disabled)") + (sprite != null ? " " + sprite.name : ""));
+				}
 			}
 			return string.Join("\n", lines);
 		}

@@ -1,6 +1,7 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api, the v3 API the game calls): every load
 // succeeds, events arrive on a later frame, never inside LoadAd or Show, and Show prints an [ads]
-// line. A rewarded video rewards, then closes.
+// line. A full-screen ad sends the app to the background and back, as on a device; a rewarded
+// video rewards, then closes.
 using System;
 using UnityEngine;
 
@@ -37,7 +38,7 @@ namespace GoogleMobileAds.Api
 			loaded = false;
 			Ads.Shown.Add("interstitial");
 			Console.WriteLine("[ads] interstitial shown");
-			Engine.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
+			Ads.FullScreen(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
 		}
 		public void Destroy() { loaded = false; }
 	}
@@ -71,12 +72,22 @@ namespace GoogleMobileAds.Api
 			Console.WriteLine("[ads] rewarded video shown");
 			bool closeEarly = Ads.CloseNextVideoEarly;
 			Ads.CloseNextVideoEarly = false;
-			Engine.Later(() =>
+			Ads.FullScreen(() =>
 			{
 				if (!closeEarly) OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
 				OnAdClosed?.Invoke(this, EventArgs.Empty);
 			});
 		}
+		/// <summary>The app goes to the background on the next frame; on the one after, the ad's events, then it comes back.</summary>
+		internal static void FullScreen(Action events)
+		{
+			Engine.Later(() =>
+			{
+				Engine.SendPause(true);
+				Engine.Later(() => { events(); Engine.SendPause(false); });
+			});
+		}
+
 		internal static void Reset() { Instance = new RewardBasedVideoAd(); }
 	}
 
@@ -87,6 +98,16 @@ namespace GoogleMobileAds.Api
 		public static bool BannerVisible { get; internal set; }
 		/// <summary>The next rewarded video is closed by the player before its reward.</summary>
 		public static bool CloseNextVideoEarly { get; set; }
+		/// <summary>The app goes to the background on the next frame; on the one after, the ad's events, then it comes back.</summary>
+		internal static void FullScreen(Action events)
+		{
+			Engine.Later(() =>
+			{
+				Engine.SendPause(true);
+				Engine.Later(() => { events(); Engine.SendPause(false); });
+			});
+		}
+
 		internal static void Reset() { Shown.Clear(); BannerVisible = false; CloseNextVideoEarly = false; RewardBasedVideoAd.Reset(); }
 	}
 }
