@@ -381,6 +381,7 @@ namespace Example
 			GameObject endCanvas = UI("EndGameCanvas", canvas.transform);
 			GameObject navigation = UI("NavigationBtns", endCanvas.transform);
 			Set(ui, "endGameCanvas", endCanvas, "playAgainBtn", Button("PlayAgainButton", navigation.transform, ui.PlayAgain), "mainMenuBtn", Button("MainMenuButton", navigation.transform, ui.MainMenu));
+			Set(ui, "levelCompletePanel", UI("YouWinPanel", endCanvas.transform));
 			Button("ShareButton", navigation.transform, ui.ShareScreenshot);
 			Button("LeaderboardButton", navigation.transform, ui.GoToLeaderboards);
 			Button("AchievementsButton", navigation.transform, ui.GoToAchievements);
