@@ -66,11 +66,12 @@ namespace Example
 			return true;
 		}
 
-		/// <summary>The active text of that object, or null.</summary>
-		public static string TextOf(string name)
+		/// <summary>The active text of that object (under a parent of that name, if given), or null.</summary>
+		public static string TextOf(string name, string parent = null)
 		{
 			foreach (GameObject go in UnityEngine.Engine.Objects)
-				if (go.name == name && go.activeInHierarchy && go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI t) return t.text;
+				if (go.name == name && go.activeInHierarchy && go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI t
+					&& (parent == null || (go.transform.parent != null && go.transform.parent.name == parent))) return t.text;
 			return null;
 		}
 
