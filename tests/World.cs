@@ -2,6 +2,7 @@
 // runs the game through the example host's builders, as the program joins it.
 using System;
 using System.IO;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -17,6 +18,10 @@ namespace Tests
 		/// <summary>Boots the loader and waits until the main menu runs.</summary>
 		protected void BootToMenu(int seed = 1)
 		{
+			// The store keeps its controller in statics for the whole process, as one app launch
+			// would; each test is a new launch.
+			typeof(IAPManager).GetField("m_StoreController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			typeof(IAPManager).GetField("m_StoreExtensionProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			Host.Start(DataPath, seed);
 			Host.Wait(5);
 			Assert.Equal("main_menu", Host.SceneName);

@@ -99,8 +99,10 @@ namespace UnityEngine
 				return dataPath;
 			}
 		}
-		internal static void Reset(string path) { dataPath = path; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; targetFrameRate = 0; }
-		public static void OpenURL(string url) { Console.WriteLine("[url] " + url); }
+		internal static void Reset(string path) { OpenedURLs.Clear(); dataPath = path; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; targetFrameRate = 0; }
+		/// <summary>Every URL opened, for tests.</summary>
+		public static readonly List<string> OpenedURLs = new List<string>();
+		public static void OpenURL(string url) { OpenedURLs.Add(url); Console.WriteLine("[url] " + url); }
 		public static void Quit() { Console.WriteLine("[app] quit"); Engine.QuitRequested = true; }
 	}
 
