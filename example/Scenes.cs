@@ -393,7 +393,9 @@ namespace Example
 			Set(ui, "scoreUpdatesPerSecond", 10f, "GoldUpdateTime", 1.5f, "minPitchSoundFX", 1f, "maxPitchSoundFX", 1.5f, "SecondsBetweenCoinSounds", 0.2f,
 				"NormalGoldColor", Color.white, "MaxGoldColor", new Color(1, 0.84f, 0, 1));
 			Add<EndGameUIEvents>(endCanvas);
-			Add<LevelCompleteAutoNextManager>(((GameObject)Get(ui, "levelCompletePanel")));
+			GameObject youWin = (GameObject)Get(ui, "levelCompletePanel");
+			Add<LevelCompleteAutoNextManager>(youWin);
+			youWin.GetComponent<Animator>().StateBehaviours.Add(new LevelCompleteAutoNext());
 			Transform inGame = ((GameObject)Get(ui, "inGameCanvas")).transform;
 			for (int i = 0; i < 3; i++)
 			{

@@ -105,6 +105,7 @@ namespace Tests
 			Assert.Equal("LEVEL 2 UNLOCKED", Host.TextOf("nextLevelUnlockedOuput"));
 			Assert.Equal("LEVEL 2 SKINS UNLOCKED", Host.TextOf("skinsUnlockedOutput"));
 			Assert.Equal(1, PlayerPrefs.GetInt("UnlockedLevels"));
+			Assert.Contains("Next", GameObject.Find("YouWinPanel").GetComponent<Animator>().Triggers);
 			Host.Click("MainMenuButton");
 			Host.Wait(2);
 			Host.Click("RightButton");

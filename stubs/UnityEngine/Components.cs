@@ -203,6 +203,24 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
+		/// <summary>The state machine behaviours of its default state: entered when the animator starts running, exited when it stops.</summary>
+		public readonly List<StateMachineBehaviour> StateBehaviours = new List<StateMachineBehaviour>();
+		bool running;
+		internal void Run(bool on)
+		{
+			if (on == running) return;
+			running = on;
+			foreach (StateMachineBehaviour b in StateBehaviours.ToArray())
+			{
+				try
+				{
+					if (on) b.OnStateEnter(this, new AnimatorStateInfo(), 0);
+					else b.OnStateExit(this, new AnimatorStateInfo(), 0);
+				}
+				catch (Exception e) { Engine.LogException(e); }
+			}
+		}
+
 		/// <summary>The triggers set on it, in order, for tests and the screen.</summary>
 		public readonly List<string> Triggers = new List<string>();
 		public readonly Dictionary<string, int> Integers = new Dictionary<string, int>();

@@ -139,6 +139,7 @@ namespace UnityEngine
 				GameObject g = t.gameObject;
 				foreach (Component c in g.components.ToArray())
 				{
+					if (c is Animator animator && !g.m_Destroyed) animator.Run(g.activeInHierarchy && animator.enabled);
 					MonoBehaviour b = c as MonoBehaviour;
 					if (b == null || b.m_Destroyed || g.m_Destroyed) continue;
 					bool active = g.activeInHierarchy;
