@@ -33,6 +33,7 @@ public class MenuUIManager : MonoBehaviour {
     private Panel[] panels;
 
     private string currentPanel;
+    private Coroutine closingPanel;
     bool onDesplegable;
 
     /// <summary>
@@ -150,13 +151,11 @@ public class MenuUIManager : MonoBehaviour {
             currentPanel = "Main";
             onDesplegable = false;
             FindPanel(name).GetComponent<Animator>().SetTrigger("Open");
-            StartCoroutine(C_ClosePanel(name, 0.11f));
+            closingPanel = StartCoroutine(C_ClosePanel(name, 0.11f));
         }
         else
         {
-            // Uses the string overload, which stops only coroutines started by name; C_ClosePanel
-            // is started with the IEnumerator overload.
-            StopCoroutine("C_ClosePanel");
+            if (closingPanel != null) StopCoroutine(closingPanel);
             currentPanel = name;
             onDesplegable = true;
             ShowPanel(name);

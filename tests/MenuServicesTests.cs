@@ -105,6 +105,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void OpeningAPanelWhileAnotherClosesKeepsItOpen()
+		{
+			BootToMenu();
+			Host.Click("SettingsButton");
+			Host.Escape();
+			Host.Escape();
+			Host.Wait(0.5f);
+			Assert.NotNull(GameObject.Find("ExitPanel"));
+			Assert.False(LevelSelectorManager.OnLevelSelector);
+		}
+
+		[Fact]
 		public void PanelsOpenAndCloseAsToggles()
 		{
 			BootToMenu();

@@ -98,6 +98,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value) { return Engine.StartCoroutine(this, methodName, value); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
+		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.InvokeRepeating(this, methodName, time, repeatRate); }
 		public static void print(object message) { Debug.Log(message); }
 	}
