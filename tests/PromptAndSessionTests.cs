@@ -68,12 +68,13 @@ namespace Tests
 		{
 			BootToMenu();
 			SessionData.SaveLevelHighScore(0, 7.5f);
-			DateTime now = DateTime.Now;
+			DateTime before = DateTime.Now;
 			Host.Click("ShareButton");
+			DateTime after = DateTime.Now;
 			object[] args = AndroidJavaClass.LastArgs;
 			Assert.Equal("ShareImage", AndroidJavaClass.Calls.Last());
 			Assert.Equal(new byte[] { 137, 80, 78, 71 }, ((byte[])args[0]).Take(4));
-			Assert.Equal("dh-screenshot_" + now.Year + "-" + now.Month + "-" + now.Day + "_" + now.Hour + "-" + now.Minute + ".png", args[1]);
+			Assert.Contains(args[1], new[] { before, after }.Select(t => "dh-screenshot_" + t.Year + "-" + t.Month + "-" + t.Day + "_" + t.Hour + "-" + t.Minute + ".png"));
 			Assert.StartsWith("I survived 7.5 seconds at level 1 of #DiagonalHell!", (string)args[2]);
 		}
 	}

@@ -17,8 +17,8 @@ namespace GoogleMobileAds.Api
 
 	public class AdSize { public static readonly AdSize Banner = new AdSize(); }
 	public enum AdPosition { Top, Bottom }
-	public class AdFailedToLoadEventArgs : EventArgs { public string Message { get; set; } }
-	public class Reward : EventArgs { public string Type { get; set; } public double Amount { get; set; } }
+	public class AdFailedToLoadEventArgs : EventArgs { }
+	public class Reward : EventArgs { }
 
 	public class InterstitialAd
 	{
@@ -74,7 +74,7 @@ namespace GoogleMobileAds.Api
 			Ads.CloseNextVideoEarly = false;
 			Ads.FullScreen(() =>
 			{
-				if (!closeEarly) OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+				if (!closeEarly) OnAdRewarded?.Invoke(this, new Reward());
 				OnAdClosed?.Invoke(this, EventArgs.Empty);
 			});
 		}

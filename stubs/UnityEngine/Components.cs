@@ -53,7 +53,6 @@ namespace UnityEngine
 		}
 		public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < m_Positions.Count) m_Positions[index] = position; }
 		public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < m_Positions.Count; i++) m_Positions[i] = positions[i]; }
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
 	}
 
 	public class Material : Object

@@ -61,7 +61,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public T GetComponentInParent<T>()
 		{
@@ -87,7 +86,6 @@ namespace UnityEngine
 				if (this is MonoBehaviour && m_GameObject != null) Engine.Refresh(m_GameObject);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -156,8 +154,6 @@ namespace UnityEngine
 				return !m_Destroyed;
 			}
 		}
-
-		public bool ActiveSelf { get { return activeSelf; } }
 
 		public void SetActive(bool value)
 		{
@@ -250,9 +246,6 @@ namespace UnityEngine
 			get { return m_Parent; }
 			set { SetParent(value); }
 		}
-
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public Vector3 lossyScale { get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); } }
 

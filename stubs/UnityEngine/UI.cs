@@ -16,7 +16,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
-		public int ListenerCount { get { return listeners.Count; } }
 		public void Invoke()
 		{
 			foreach (UnityAction a in listeners.ToArray())
