@@ -59,7 +59,7 @@ namespace Example
 			Set(ads, "adTimesPerDeaths", new[] { new AdTimePerDeaths { time = 120, minDeaths = 1 }, new AdTimePerDeaths { time = 90, minDeaths = 3 }, new AdTimePerDeaths { time = 60, minDeaths = 6 } },
 				"loadRewardedTimeLimit", 5f, "minutesWithAdsTemporalyRemoved", 1f, "TimeBetweenGoldMultiplierPopups", 60f, "DeathsBetweenGoldMultiplierPopups", 3,
 				"MinimumDurationForMultiplierToAppear", 1f, "GoldMultiplier", 2, "DelayUntilPopupShowing", 0.5f, "ads", new[] { Assets.PromotedGame }, "adsBetweenCrossPromotion", 3);
-			ads.crossPromotionCanvasButton().onClick.AddListener(ads.CrossPromotionInterstitialPressed);
+			((Button)Get(ads, "crossPromotionInterstitialCloseButton")).onClick.AddListener(ads.CrossPromotionInterstitialPressed);
 			((GameObject)Get(ads, "crossPromotionCanvas")).SetActive(false);
 
 			NotificationsManager notifications = Add<NotificationsManager>(Obj("NotificationsManager", canvas.transform));
@@ -80,8 +80,6 @@ namespace Example
 			Add<JSONClassSeter>(Obj("JSONClassSeter", canvas.transform));
 			Add<FPSDisplay>(Obj("FPSDisplay"));
 		}
-
-		static Button crossPromotionCanvasButton(this AdsManager ads) { return (Button)Get(ads, "crossPromotionInterstitialCloseButton"); }
 
 		static void Popups(Transform parent)
 		{
@@ -240,7 +238,6 @@ namespace Example
 				"AdsTemporalyDisabled>NoAdsOptions", "adsTemporalyDisabledText>AdsTemporalyDisabled");
 			RenameButton(disableAds.DisableAdsTemporalyButton, "WatchVideoButton");
 			disableAds.DisableAdsTemporalyButton.onClick.AddListener(disableAds.RewardedVideoPressed);
-			MoveUnder(disableAds.panelNoAds, adsPanel.transform);
 			IAPManager iap = Add<IAPManager>(Obj("IAPManager", c, typeof(RectTransform)));
 			Set(iap, "noAdsButtonAndroid", buy, "noAdsButtonIOS", buyIos, "restorePurchasesButton", disableAds.RestorePurchasesButton, "openAdsPanelButton", noAdsButton, "noAdsPanel", disableAds.panelNoAds);
 			disableAds.RestorePurchasesButton.onClick.AddListener(iap.RestorePurchases);
@@ -308,8 +305,6 @@ namespace Example
 		}
 
 		static void RenameButton(Button b, string name) { b.gameObject.name = name; }
-
-		static void MoveUnder(GameObject go, Transform parent) { go.transform.SetParent(parent); }
 		#endregion
 
 		#region game_scene

@@ -80,8 +80,7 @@ namespace UnityEngine
 			if (--building > 0) return;
 			List<Component> made = built;
 			built = new List<Component>();
-			foreach (Component c in made)
-				if (!(c.GetType().Assembly == typeof(Engine).Assembly)) ApplyDefaults(c, 0);
+			foreach (Component c in made) Defaults(c);
 			foreach (GameObject root in made.Select(c => Root(c.gameObject)).Distinct().ToList())
 				Refresh(root);
 		}
@@ -119,8 +118,14 @@ namespace UnityEngine
 		internal static void Added(Component c)
 		{
 			if (building > 0) { built.Add(c); return; }
-			if (!(c.GetType().Assembly == typeof(Engine).Assembly)) ApplyDefaults(c, 0);
+			Defaults(c);
 			Refresh(c.gameObject);
+		}
+
+		/// <summary>Serialized defaults for the game's scripts; the stand-in's own components set theirs.</summary>
+		static void Defaults(Component c)
+		{
+			if (c.GetType().Assembly != typeof(Engine).Assembly) ApplyDefaults(c, 0);
 		}
 
 		static GameObject Root(GameObject go)
@@ -218,12 +223,12 @@ namespace UnityEngine
 			Time.Advance(FrameTime);
 			Input.BeginFrame();
 			foreach (MonoBehaviour b in Live())
-				if (!b.started && b.enableSent)
+				if (!b.started)
 				{
 					b.started = true;
 					Send(b, "Start");
 				}
-			foreach (MonoBehaviour b in Live()) if (b.started && b.enableSent) Send(b, "Update");
+			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "Update");
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.done && c.lastFrame != Frame && !(c.waitingOn is WaitForEndOfFrame) && Time.time >= c.resumeAt - 0.0001f) Resume(c);
 			foreach (Invoker i in invokers.ToArray())
@@ -239,8 +244,8 @@ namespace UnityEngine
 					try { action(); } catch (Exception e) { LogException(e); }
 				}
 			Physics();
-			foreach (MonoBehaviour b in Live()) if (b.started && b.enableSent) Send(b, "LateUpdate");
-			foreach (MonoBehaviour b in Live()) if (b.started && b.enableSent) Send(b, "OnGUI");
+			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "LateUpdate");
+			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "OnGUI");
 			EndOfFrame();
 		}
 
@@ -328,16 +333,10 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator nested && !(y is CustomYieldInstruction cy && !cy.keepWaiting)) { c.stack.Push(nested); continue; }
 				if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
-				if (y is AsyncOperation op && !op.isDone) { c.stack.Push(WaitFor(op)); }
 				c.waitingOn = y;
 				return;
 			}
 			c.done = true;
-		}
-
-		static IEnumerator WaitFor(AsyncOperation op)
-		{
-			while (!op.isDone) yield return null;
 		}
 
 		internal static void InvokeRepeating(MonoBehaviour owner, string name, float time, float rate)
@@ -578,14 +577,15 @@ namespace UnityEngine
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components)
 						if (c is BoxCollider2D b && b.enabled && !b.m_Destroyed) all.Add(b);
+			Dictionary<BoxCollider2D, Rect> boxes = all.ToDictionary(c => c, Box);
 			HashSet<(Component, Component)> now = new HashSet<(Component, Component)>();
 			foreach (GameObject go in objects.ToArray())
 			{
 				if (!go.activeInHierarchy || go.GetComponent<Rigidbody2D>() == null) continue;
-				List<BoxCollider2D> mine = all.Where(c => Walk(go.transform).Contains(c.transform)).ToList();
-				foreach (BoxCollider2D a in mine)
+				HashSet<Transform> body = new HashSet<Transform>(Walk(go.transform));
+				foreach (BoxCollider2D a in all.Where(c => body.Contains(c.transform)))
 					foreach (BoxCollider2D b in all)
-						if (!mine.Contains(b) && Overlap(Box(a), Box(b))) now.Add((a, b));
+						if (!body.Contains(b.transform) && Overlap(boxes[a], boxes[b])) now.Add((a, b));
 			}
 			foreach ((Component a, Component b) in now)
 				if (!contacts.Contains((a, b))) Contact(a, b, true);

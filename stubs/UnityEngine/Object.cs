@@ -344,8 +344,9 @@ namespace UnityEngine
 		public void Reset() { }
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation : CustomYieldInstruction
 	{
+		public override bool keepWaiting { get { return !isDone; } }
 		internal string sceneName;
 		public bool allowSceneActivation { get; set; } = true;
 		public float progress { get; internal set; }
