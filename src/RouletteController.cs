@@ -674,7 +674,7 @@ public class RouletteController : MonoBehaviour
 	public int RandomSkinLevel()
 	{
 		List<int> chances = new List<int>();
-		int lastLevelUnlocked = SessionData.LastLevelUnlocked;
+		int lastLevelUnlocked = Mathf.Clamp(SessionData.LastLevelUnlocked, 0, 7);
 		if( lastLevelUnlocked == 0 )
 		{
 			chances.Add( 0 );

@@ -530,9 +530,9 @@ public class UIManager : MonoBehaviour {
 
         int lastLevelPlayed = SessionData.LastLevelUnlocked;
 
-        // A LastLevelUnlocked below TotalLevels means more levels remain. The achievements below
-        // are tied to values 6 and 7.
-        if (lastLevelPlayed < SessionData.TotalLevels)
+        // TotalLevels is the last level's index, so a LastLevelUnlocked up to TotalLevels means a
+        // level remains unplayed. The achievements below are tied to values 6 and 7.
+        if (lastLevelPlayed <= SessionData.TotalLevels)
         {
             // CurrentLevel is zero-based: +1 is the level just played and +2 is the next one.
             endlessLevelStr = "ENDLESS LEVEL " + (SessionData.CurrentLevel + 1) + " AVAILABLE";

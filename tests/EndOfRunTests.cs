@@ -166,6 +166,11 @@ namespace Tests
 			PlaySelected();
 			SessionData.LastLevelUnlocked = SessionData.TotalLevels;
 			UIManager.Instance.UpdateUnlockedDataOutputs();
+			Assert.EndsWith(" UNLOCKED", ((TMPro.TextMeshProUGUI)Build.Get(UIManager.Instance, "nextLevelUnlockedOuput")).text);
+			Assert.Contains("achievement " + CloudOnce.CloudIDs.AchievementIDs.MasterOfDarkness, CloudOnce.Cloud.Calls);
+			Assert.DoesNotContain("achievement " + CloudOnce.CloudIDs.AchievementIDs.MasterOfHell, CloudOnce.Cloud.Calls);
+			SessionData.LastLevelUnlocked = SessionData.TotalLevels + 1;
+			UIManager.Instance.UpdateUnlockedDataOutputs();
 			Assert.Equal("ALL LEVELS COMPLETED!", ((TMPro.TextMeshProUGUI)Build.Get(UIManager.Instance, "nextLevelUnlockedOuput")).text);
 			Assert.Equal("ALL SKINS OBTAINABLE!", ((TMPro.TextMeshProUGUI)Build.Get(UIManager.Instance, "skinsUnlockedOutput")).text);
 			Assert.Contains("achievement " + CloudOnce.CloudIDs.AchievementIDs.MasterOfHell, CloudOnce.Cloud.Calls);

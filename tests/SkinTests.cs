@@ -113,6 +113,15 @@ namespace Tests
 			for (int i = 0; i < 2000; i++) counts[Wheel.RandomSkinLevel()]++;
 			Assert.True(counts[3] > counts[2] && counts[2] > counts[1] && counts[1] > 0);
 			Assert.Equal(0, counts.Skip(4).Sum());
+			SessionData.LastLevelUnlocked = 8;
+			for (int i = 0; i < 2000; i++) Assert.InRange(Wheel.RandomSkinLevel(), 0, 7);
+			SessionData.CurrentSoftCoin = 700;
+			Host.Click("SkinsButton");
+			Host.Click("WheelButton");
+			Host.Wait(4);
+			Assert.Equal(100, SessionData.CurrentSoftCoin);
+			Assert.Matches("^LEVEL [1-8] SKIN$", Host.TextOf("LevelSkinOutput"));
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
