@@ -108,6 +108,7 @@ namespace Example
 				"RetryBtnFiller>RetryRouletteBtn", "SkinRoulettePreview>RoulettePanel", "SkinStarsPreview>RoulettePanel", "SkinStatusPreview>RoulettePanel",
 				"LevelSkinOutput>RoulettePanel", "Background>RoulettePanel", "EffectsAnimator>RoulettePanel", "RouletteBtn>RoulettePanel",
 				"RoulettePriceOutput>RoulettePanel", "RoulettePriceBar>RoulettePanel", "RouletteCoinImg>RoulettePanel");
+			roulette.EquipAndExitRouletteBtn.onClick.AddListener(() => roulette.ExitRouletteBtn.onClick.Invoke());
 			roulette.CostPerLevel = new RouletteController.RouletteCost { levels = new[] { 50, 100, 150, 200, 300, 400, 500, 600 } };
 			roulette.SkinCards = new RouletteController.SkinCardData
 			{
@@ -296,12 +297,8 @@ namespace Example
 
 		static void FeaturingButtons(MenuFeaturingManager featuring, Transform parent)
 		{
-			foreach (System.Reflection.MethodInfo m in typeof(MenuFeaturingManager).GetMethods())
-				if (m.DeclaringType == typeof(MenuFeaturingManager) && m.GetParameters().Length == 0 && m.ReturnType == typeof(void))
-				{
-					System.Reflection.MethodInfo method = m;
-					Button(m.Name + "Button", parent, () => method.Invoke(featuring, null));
-				}
+			Button("GoToTwitterButton", parent, () => featuring.GoToTwitter("ExampleStudio"));
+			Button("GoToPlayStoreButton", parent, () => featuring.GoToPlayStore("com.studio.example.flyer"));
 		}
 
 		static void RenameButton(Button b, string name) { b.gameObject.name = name; }

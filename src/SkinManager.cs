@@ -236,8 +236,8 @@ public class SkinManager : ILoaderData
             
             if(!PlayerPrefs.HasKey(skin.SkinID + "_equippedonce"))
             {
-                // Stored inverted relative to SaveData: 0 reads as EquippedOnce true here, while
-                // SaveData writes true as 1.
+                // Stored inverted: 0 means EquippedOnce true, both here and in SaveData; only the
+                // default skin starts as equipped once.
                 PlayerPrefs.SetInt(skin.SkinID + "_equippedonce", skin.SkinID.Equals("sk000") ? 0 : 1);
             }
 

@@ -64,6 +64,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheFeaturingButtonsOpenTheirPages()
+		{
+			BootToMenu();
+			Host.Click("GoToTwitterButton");
+			Assert.Equal("http://twitter.com/ExampleStudio", Application.OpenedURLs.Last());
+			Host.Click("GoToPlayStoreButton");
+			Assert.Equal("market://details?id=com.studio.example.flyer", Application.OpenedURLs.Last());
+		}
+
+		[Fact]
 		public void ShareHandsTheScreenshotAndMessageToThePlugIn()
 		{
 			BootToMenu();

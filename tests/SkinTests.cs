@@ -102,6 +102,7 @@ namespace Tests
 			Assert.Equal(1, PlayerPrefs.GetInt(won.SkinID + "_desbloqueada"));
 			Host.Click("EquipAndExitRouletteBtn");
 			Assert.Equal(won.SkinID, SessionData.SelectedSkin);
+			Assert.False(Wheel.ExitRouletteBtn.gameObject.activeInHierarchy);
 		}
 
 		[Fact]
