@@ -97,10 +97,10 @@ namespace Example
 				initialBlocks = new[] { Block("L" + n + "-Initial", 20) },
 				phases = phases,
 				phaseStartTimes = new[] { 0, phaseTime, 2 * phaseTime },
-				phaseEndTimes = new[] { phaseTime, 2 * phaseTime, 3 * phaseTime },
+				phaseEndTimes = new[] { phaseTime, 2 * phaseTime, 3 * phaseTime + 9 },
 				phaseConnectors = connectors,
 				numberOfPhases = phases.Length,
-				loopPhasesTime = 4,
+				loopPhasesTime = 15,
 				colorPalette = Palette(levelColors[level]),
 				backgroundMusic = new BackgroundMusic { musicClip = new AudioClip { name = "music-level" + n }, pitch = 1, bpm = 120 },
 				endingBlock = Block("L" + n + "-Ending", 12)

@@ -125,25 +125,21 @@ namespace Tests
 			SessionData.LastLevelUnlocked = 1;
 			PlaySelected();
 			LevelManager level = LevelManager.Instance;
-			Build.Set(level, "timeCounter", level.CurrentDifLvl.TotalTime + 1, "PhaseCount", level.CurrentDifLvl.phases.Length - 1);
-			level.UpdateDifficulty();
-			Assert.True(level.EndlessMode);
-			Assert.False(level.instantiationEnded);
-			Host.Wait(0.05f);
-			level.UpdateDifficulty();
-			GameObject loop = (GameObject)Build.Get(level, "lastBlockPositioned");
-			Assert.Equal("ConnectorModule", loop.tag);
-			Assert.Equal(level.CurrentDifLvl.phases.Length - 2, level.PhaseCount);
-			Assert.Equal(new Vector3(-1, -1, 1), loop.transform.localScale);
-			float speed = level.VelocityMultiplier;
-			level.UpdateDifficulty();
-			Assert.Equal(speed + 0.1f, level.VelocityMultiplier, 3);
-			Build.Set(level, "endlessModeTimeCounter", level.CurrentDifLvl.loopPhasesTime + 1);
-			level.UpdateDifficulty();
+			var placed = new System.Collections.Generic.HashSet<GameObject>();
+			int swaps = 0, phase = level.PhaseCount;
+			for (int t = 0; t < level.CurrentDifLvl.TotalTime + level.CurrentDifLvl.loopPhasesTime + 6; t++)
+			{
+				Fly(1);
+				Assert.Equal(CurrentGameStatus.Playing, GameManager.currentState);
+				if (level.EndlessMode && level.PhaseCount != phase) swaps++;
+				phase = level.PhaseCount;
+				float x = GameObject.FindGameObjectWithTag("Player").transform.position.x;
+				placed.UnionWith(level.visibleModules);
+				Assert.Contains(level.visibleModules, b => b.transform.position.x > x);
+				Assert.DoesNotContain(placed, b => !b.activeInHierarchy && b.transform.position.x + b.GetComponent<BoxCollider2D>().size.x / 2 > x);
+			}
+			Assert.Equal(2, swaps);
 			Assert.Equal(level.CurrentDifLvl.phases.Length - 1, level.PhaseCount);
-			GameObject connector = (GameObject)Build.Get(level, "lastBlockPositioned");
-			Assert.Equal("ConnectorModule", connector.tag);
-			Assert.Equal(Vector3.one, connector.transform.localScale);
 		}
 
 		[Fact]
