@@ -299,6 +299,7 @@ namespace Example
 		{
 			Button("GoToTwitterButton", parent, () => featuring.GoToTwitter("ExampleStudio"));
 			Button("GoToPlayStoreButton", parent, () => featuring.GoToPlayStore("com.studio.example.flyer"));
+			Button("GoToAppleStoreButton", parent, () => featuring.GoToAppleStore("1234567890"));
 		}
 
 		static void RenameButton(Button b, string name) { b.gameObject.name = name; }

@@ -16,5 +16,6 @@ public class MenuFeaturingManager : MonoBehaviour {
 
     public void GoToAppleStore(string applicationId)
     {
+        Application.OpenURL("itms-apps://itunes.apple.com/app/id" + applicationId);
     }
 }

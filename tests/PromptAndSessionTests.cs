@@ -71,6 +71,8 @@ namespace Tests
 			Assert.Equal("http://twitter.com/ExampleStudio", Application.OpenedURLs.Last());
 			Host.Click("GoToPlayStoreButton");
 			Assert.Equal("market://details?id=com.studio.example.flyer", Application.OpenedURLs.Last());
+			Host.Click("GoToAppleStoreButton");
+			Assert.Equal("itms-apps://itunes.apple.com/app/id1234567890", Application.OpenedURLs.Last());
 		}
 
 		[Fact]
