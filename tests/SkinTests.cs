@@ -181,6 +181,9 @@ namespace Tests
 		public void TheRetryChainEndsAfterTheThirdSpin()
 		{
 			BootToMenu();
+			// Reminders scheduled while a video is up draw from the same random numbers, as many as the
+			// hour of the day leaves; without them the spins are the same at any hour.
+			SessionData.NotificationsActive = false;
 			SessionData.CurrentSoftCoin = 500;
 			Host.Click("SkinsButton");
 			Host.Click("WheelButton");
