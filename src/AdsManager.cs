@@ -374,7 +374,7 @@ public class AdsManager : ILoaderData
 		deathsToSave = string.Empty;
 		for (int i = 0; i < adsTime.Length; i++)
 		{
-			deathsToSave += adsTime[i].ToString();
+			deathsToSave += adsTime[i].ToString(System.Globalization.CultureInfo.InvariantCulture);
 			if (i < adsTime.Length - 1)
 			{
 				deathsToSave += ",";
@@ -402,7 +402,7 @@ public class AdsManager : ILoaderData
 		values = rawData.Split(',');
 		for (int i = 0; i < values.Length; i++)
 		{
-			times.Add(float.Parse(values[i]));
+			times.Add(float.Parse(values[i], System.Globalization.CultureInfo.InvariantCulture));
 		}
 		adsTime = times.ToArray();
 		// The inspector table is replaced only when at least one time entry was parsed.
@@ -444,12 +444,13 @@ public class AdsManager : ILoaderData
 
 		if (rewardLoading)
 		{
-			// While a rewarded load is pending, each frame after 0.2 s adds another failure
-			// handler. A later failure event then runs RewardedAd_OnAdFailed once per added copy.
+			// While a rewarded load is pending, each frame after 0.2 s makes sure the failure handler
+			// is subscribed, once: a later failure event runs RewardedAd_OnAdFailed one time.
 			rewardingTimer += Time.deltaTime;
 
 			if (rewardingTimer >= 0.2f)
 			{
+				rewardedAd.OnAdFailedToLoad -= RewardedAd_OnAdFailed;
 				rewardedAd.OnAdFailedToLoad += RewardedAd_OnAdFailed;
 			}
 		}
@@ -496,6 +497,10 @@ public class AdsManager : ILoaderData
 			{
 				destroyInterOnSceneLoad = false;
 				InterstitialAd_Destroy();
+			}
+			if (interBuffer == null)
+			{
+				InterstitialAd_Load();
 			}
 			CanUpdateTimers = true;
 			// The multiplier popup flag is cleared on each game scene load, so that timing starts
@@ -549,9 +554,8 @@ public class AdsManager : ILoaderData
                     // Load the interstitial with the request.
                     this.interBuffer.LoadAd(request);
                     this.interBuffer.OnAdLoaded += (object sender, EventArgs e) => { };
-                    // Every failure immediately requests again with no delay. Each request creates
-                    // a new InterstitialAd.
-                    this.interBuffer.OnAdFailedToLoad += (object sender, AdFailedToLoadEventArgs e) => { InterstitialAd_Load(); };
+                    // A failed ad is destroyed; the next game scene load requests a new one.
+                    this.interBuffer.OnAdFailedToLoad += (object sender, AdFailedToLoadEventArgs e) => { this.interBuffer.Destroy(); this.interBuffer = null; };
                 }
 			}
 			catch (Exception e)
@@ -652,8 +656,9 @@ public class AdsManager : ILoaderData
 			{
                 if (SessionData.DoWeHaveInternet)
                 {
-                    // Each call creates a new BannerView. forceLoad true shows the banner when it
-                    // loads, and false loads it hidden.
+                    // Each call replaces the BannerView, destroying the previous one. forceLoad true
+                    // shows the banner when it loads, and false loads it hidden.
+                    BannerAd_Destroy();
                     bannerAd = new BannerView(kBannerID, AdSize.Banner, AdPosition.Bottom);
                     AdRequest request = new AdRequest.Builder().Build();
 
@@ -685,7 +690,7 @@ public class AdsManager : ILoaderData
 
 	public void BannerAd_Show()
 	{
-		if (!adsRemoved && !adsRemovedTemporaly && bannerAd != null)
+		if (!adsRemoved && !adsRemovedTemporaly)
         {
 			try
 			{

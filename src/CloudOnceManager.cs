@@ -105,7 +105,8 @@ public class CloudOnceManager : ILoaderData {
         FirstConnectToCloudServices();
         
         
-        if (GameLoader.Instance) {
+        // With a loading share, the loader is told once the high scores are loaded (GotHighscore).
+        if (GameLoader.Instance && totalPercent == 0) {
             GameLoader.FinishLoad(GameLoader.Instance.CloudManagerLoadingPercent);
         }
 

@@ -76,7 +76,7 @@ public class GameLoader : MonoBehaviour
 
                 if (!cloudManagerLoaded) {
                     if (Application.isEditor){
-                        LoadShit(CloudOnceManager.Instance != null, CloudOnceManager.Instance, 0);
+                        LoadShit(CloudOnceManager.Instance == null, CloudOnceManager.Instance, 0);
                         currentLoadingPercent = CloudManagerLoadingPercent;
                         lastManagerLoaded = true;
                     }

@@ -94,8 +94,9 @@ public class JSONClassSeter : MonoBehaviour
 
                     json = JSON.Parse(strJSON); // Try to convert the json information to JSON data
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    Debug.LogWarning("No JSON data from " + url + ": " + e.Message);
                 }
             }
 
@@ -281,12 +282,14 @@ public class JSONClassSeter : MonoBehaviour
             }
             else
             {
+                if (call != null) call(); // the caller is told even when nothing was set
                 www.Dispose();
                 yield return null;
             }
         }
         else
         {
+            if (call != null) call(); // the caller is told even when nothing was set
             www.Dispose();
             yield return null;
         }

@@ -1,4 +1,8 @@
+using System.Globalization;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -39,6 +43,36 @@ namespace Tests
 			Assert.Equal(requests, AdsData.AdsDataServer.Requests);
 			Assert.Equal(new[] { 30f, 20f }, AdsManager.Instance.adTimesPerDeaths.Select(e => e.time));
 			Assert.Equal(new[] { 2, 4 }, AdsManager.Instance.adTimesPerDeaths.Select(e => e.minDeaths));
+		}
+
+		[Fact]
+		public void AnUnreachableAdsDataServerLeavesTheInspectorTableAndStillReachesTheMenu()
+		{
+			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+			closed.Start();
+			int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
+			Host.Start(DataPath, 1);
+			WWW.HostMap[Host.AdsDataHost] = "127.0.0.1:" + port;
+			Host.Wait(5);
+			Assert.Equal("main_menu", Host.SceneName);
+			Assert.Equal("120,90,60", PlayerPrefs.GetString("adsManager-adsTime"));
+		}
+
+		[Fact]
+		public void TheCachedTableKeepsFractionalTimesWhereTheDecimalSeparatorIsAComma()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				BootToMenu();
+				AdsManager.Instance.adTimesPerDeaths[0].time = 30.5f;
+				typeof(AdsManager).GetMethod("SaveServerCheckData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(AdsManager.Instance, null);
+				Restart();
+				Assert.Equal(new[] { 30.5f, 60f, 45f }, AdsManager.Instance.adTimesPerDeaths.Select(e => e.time));
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		[Fact]

@@ -17,6 +17,7 @@ namespace DG
             screenTexture.Apply();
 
             byte[] dataToSave = screenTexture.EncodeToPNG();
+            Object.Destroy(screenTexture);
 
             ShareImageRaw(dataToSave, imageName + ".png", message);
         }
@@ -24,8 +25,10 @@ namespace DG
         public static void ShareImageRaw(byte[] data, string imageName, string message)
         {
             // Hands the PNG bytes, file name and message to a static Android Java method.
-            AndroidJavaClass obj = new AndroidJavaClass("com.demiumgames.sharemodule.ShareFragment");
-            obj.CallStatic("ShareImage", data, imageName, message);
+            using (AndroidJavaClass obj = new AndroidJavaClass("com.demiumgames.sharemodule.ShareFragment"))
+            {
+                obj.CallStatic("ShareImage", data, imageName, message);
+            }
         }
     }
 }

@@ -284,7 +284,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Android's Java bridge: prints the static call a device would make.</summary>
-	public class AndroidJavaClass
+	public class AndroidJavaClass : IDisposable
 	{
 		readonly string className;
 		public AndroidJavaClass(string className) { this.className = className; }
@@ -298,5 +298,6 @@ namespace UnityEngine
 		}
 		public static readonly List<string> Calls = new List<string>();
 		public static object[] LastArgs { get; private set; }
+		public void Dispose() { }
 	}
 }
