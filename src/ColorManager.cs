@@ -138,6 +138,7 @@ public class ColorChanger : MonoBehaviour
             normalColors.currentColor = normalColors.baseColor;
             brightColors.currentColor = brightColors.baseColor;
             darkColors.currentColor = darkColors.baseColor;
+            backgroundMat.SetColor("_EmisColor", normalColors.baseColor);
 
         }
         //if the game is running and it's not game over

@@ -24,14 +24,14 @@ public class InputFeedback : MonoBehaviour
 
     private void Update() {
         // The ripple only runs on the main menu or in the game scene while not playing; elsewhere
-        // it is hidden once any running ripple has ended.
+        // a running ripple is ended at once.
         if((SceneManager.GetActiveScene().name == "game_scene" && GameManager.currentState != CurrentGameStatus.Playing) || SceneManager.GetActiveScene().name == "main_menu") {
             GetTap();
 
             if(feedback)
                 UpdateExpanding();
         }
-        else if(!feedback)
+        else if(feedback)
             EndFeedback();
     }
 

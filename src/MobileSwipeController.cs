@@ -92,6 +92,7 @@ public class MobileSwipeController : MonoBehaviour
                     initialPos.y = 0;
                 else if (swipeAxis == SwipeAxisType.Vertical)
                     initialPos.x = 0;
+                lastPos = initialPos;
 
                 if (OnTouchConfirmed != null)
                     OnTouchConfirmed(initialPos);

@@ -159,7 +159,7 @@ public class MultipurposeCamera2D : MonoBehaviour
         // The 1.4 aspect threshold picks Offset43 for narrower screens such as 4:3 (1.33) and
         // Offset for wider ones such as 16:9 (1.78); only this initial placement uses Offset43,
         // following always uses Offset.
-        if (Camera.main.aspect < 1.4f)
+        if (CameraComponent.aspect < 1.4f)
         {
             transform.position = new Vector3(Target.position.x + Offset43.x, Target.position.y + Offset43.y, transform.position.z);
         }
@@ -191,13 +191,13 @@ public class MultipurposeCamera2D : MonoBehaviour
 
         // Z is captured before the shake so the random sphere offset cannot push the camera along
         // its view axis.
-        float zCoord = Camera.main.gameObject.transform.position.z;
+        float zCoord = transform.position.z;
 
         if (shaker != null)
             shaker.ShakeUpdate();
 
         // Lock Z to the camera.
-        Camera.main.gameObject.transform.position = new Vector3(Camera.main.gameObject.transform.position.x, Camera.main.gameObject.transform.position.y, zCoord);
+        transform.position = new Vector3(transform.position.x, transform.position.y, zCoord);
     }
 
     /// <summary>

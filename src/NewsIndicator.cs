@@ -11,8 +11,8 @@ public class NewsIndicator : MonoBehaviour {
     private void CanAffordRoulette()
     {
         // Only in the main menu is the indicator shown or hidden by whether the roulette is
-        // affordable.
+        // affordable; its image is hidden, not the object, so that Update keeps running.
         if(SceneManager.GetActiveScene().name.Equals("main_menu"))
-             this.gameObject.SetActive(RouletteController.CanAffordRoulette);
+             GetComponent<UnityEngine.UI.Image>().enabled = RouletteController.CanAffordRoulette;
     }
 }

@@ -22,6 +22,8 @@ public class ScreenShaker2D : MonoBehaviour
 
     private float startShakeTime;
 
+    private float lastShakePosTime;
+
     private float shakeTotalTime;
 
     private bool shaking;
@@ -86,9 +88,7 @@ public class ScreenShaker2D : MonoBehaviour
                 NewScreenShakePos();
                 shaking = true;
 
-                // The extra time argument is passed to a coroutine that takes no parameters; the
-                // other overloads pass none.
-                StartCoroutine("C_ScreenShakeTime", time);
+                StartCoroutine("C_ScreenShakeTime");
             }
 
         }
@@ -102,7 +102,7 @@ public class ScreenShaker2D : MonoBehaviour
             NewScreenShakePos();
             shaking = true;
 
-            StartCoroutine("C_ScreenShakeTime", time);
+            StartCoroutine("C_ScreenShakeTime");
         }
     }
 
@@ -216,6 +216,7 @@ public class ScreenShaker2D : MonoBehaviour
     {
         // Store last pos
         lastCamPos = transform.localPosition;
+        lastShakePosTime = Time.timeSinceLevelLoad;
 
         float progression = shakeForce;
 
@@ -236,12 +237,12 @@ public class ScreenShaker2D : MonoBehaviour
                 // full force near the middle.
                 if (t <= 0.5f)
                 {
-                    progression = MathFx.Hermite(0, shakeForce, t);
+                    progression = MathFx.Hermite(0, shakeForce, t * 2);
 
                 }
                 else
                 {
-                    progression = MathFx.Hermite(shakeForce, 0, t);
+                    progression = MathFx.Hermite(shakeForce, 0, (t - 0.5f) * 2);
 
                 }
                 break;
@@ -255,9 +256,8 @@ public class ScreenShaker2D : MonoBehaviour
 
     void ScreenShake()
     {
-        // t is measured from the shake's start, not from the last new point, so after the first
-        // point it stays above 0.95 and a new point is picked every frame.
-        float t = (Time.timeSinceLevelLoad - startShakeTime) / shakeRate;
+        // t is measured from the last new point, so each point is reached over shakeRate seconds.
+        float t = (Time.timeSinceLevelLoad - lastShakePosTime) / shakeRate;
 
         transform.localPosition = Vector3.Lerp(lastCamPos, shakeCamPos, t);
 

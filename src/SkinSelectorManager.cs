@@ -322,8 +322,8 @@ public class SkinSelectorManager : MonoBehaviour
 
     void OpenSkinLevelPanel(Skin sk)
     {
-        // Adds a listener on every call without removing the old ones, so repeated preview changes
-        // stack extra calls to SetCurrentSkinLevel.
+        // The previous skin's listener is replaced, so a click sets the level once.
+        SkinPreviewCard.gameObject.GetComponent<Button>().onClick.RemoveAllListeners();
         SkinPreviewCard.gameObject.GetComponent<Button>().onClick.AddListener(() => { SetCurrentSkinLevel(sk.SkinLevel); });
     }
 

@@ -99,11 +99,11 @@ public class SoundWave : MonoBehaviour
 
         float expandPercent = effectTimer / currentDelay;
 
-        float newScalation = Mathf.Lerp(MinYScale, MaxYScale, ScaleBehaviour.Evaluate(expandPercent));
+        float newScalation = Mathf.Lerp(MinYScale, targetYScale, ScaleBehaviour.Evaluate(expandPercent));
 
         transform.localScale = new Vector3(transform.localScale.x, newScalation, 1);
 
-        // At the end of a cycle the bar snaps to the target picked last time, then a new target
+        // At the end of a cycle the bar settles on the target picked last time, then a new target
         // and delay are picked.
         if(expandPercent >= 0.95f) {
             transform.localScale = new Vector3(transform.localScale.x, targetYScale, transform.localScale.z);

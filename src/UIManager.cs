@@ -570,15 +570,14 @@ public class UIManager : MonoBehaviour {
     {
         print("MAINMENUUUUUU");
         RouletteController.Instance.ResetRouletteAttempts();
-        // Preloading runs on every press with keepLoading set. The touchTimes guard only limits
-        // the fade to GoToMainMenu to the first press.
-        StartCoroutine(PreLoadScene("main_menu", true));
+        // Preloading runs on every press; the first press per scene instance (touchTimes is only
+        // zeroed in Start) fades out and activates it.
+        StartCoroutine(PreLoadScene("main_menu", false));
 
-        // touchTimes is only zeroed in Start, so only the first press per scene instance passes.
         if (touchTimes == 0)
         {
             touchTimes++;
-            FadeController.FadeOut(delegate () { GoToMainMenu(); });
+            KeepLoadingLevel();
         }
     }
 

@@ -28,6 +28,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AfterACrashTheBeatFlashesStayWithinOneFlashOfThePaletteColour()
+		{
+			BootToMenu();
+			PlaySelected();
+			Host.Wait(5);
+			ColorChanger colours = ColorChanger.Instance;
+			Color background = ((Material)Build.Get(colours, "backgroundMat")).GetColor("_EmisColor");
+			Assert.InRange(background.r, colours.normalColors.baseColor.r, colours.normalColors.baseColor.r + colours.colorIlluminationEffect.maxAdditive);
+		}
+
+		[Fact]
 		public void ALowerScoreShowsGameOverAndKeepsTheBest()
 		{
 			BootToMenu();

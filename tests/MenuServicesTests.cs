@@ -55,6 +55,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void CustomPopupsWithResetButtonCloseAfterTheirCallback()
+		{
+			BootToMenu();
+			int calls = 0;
+			PopupSystem.PopupManager.PopUpButton ok = new PopupSystem.PopupManager.PopUpButton("OK");
+			PopupSystem.PopupManager.ShowCustomPopUp(() => calls++, () => calls++, "TITLE", "TWO BUTTONS", ok, ok, true);
+			Host.Click("RightButton");
+			Assert.Null(GameObject.Find("PopupPanelBG"));
+			PopupSystem.PopupManager.ShowCustomPopUp(() => calls++, "ONE BUTTON", ok, true);
+			Host.Click("CenterButton");
+			Assert.Null(GameObject.Find("PopupPanelBG"));
+			Assert.Equal(2, calls);
+		}
+
+		[Fact]
 		public void WithoutANetworkConnectingShowsTheNoInternetPopup()
 		{
 			BootToMenu();

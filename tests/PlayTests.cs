@@ -21,6 +21,31 @@ namespace Tests
 			Assert.Empty(UnityEngine.Engine.Errors);
 		}
 
+		[Fact]
+		public void ARippleStillGrowingWhenPlayStartsIsEnded()
+		{
+			BootToMenu();
+			Host.Tap();
+			Host.Wait(1);
+			for (int i = 0; i < 100 && GameManager.currentState != CurrentGameStatus.Playing; i++) Host.Tap();
+			Host.Wait(0.3f);
+			Assert.Equal(CurrentGameStatus.Playing, GameManager.currentState);
+			Assert.Equal(0f, GameObject.Find("InputFeedback").GetComponent<SpriteRenderer>().color.a);
+		}
+
+		[Fact]
+		public void AShakeWithoutAForceProgressionEndsAfterItsTime()
+		{
+			BootToMenu();
+			Host.Tap();
+			Host.Wait(1);
+			ScreenShaker2D shaker = Object.FindObjectOfType<ScreenShaker2D>();
+			shaker.StartScreenShake(0.3f, 0.2f, 0.1f);
+			Host.Wait(0.4f);
+			Assert.False(shaker.Shaking);
+			Assert.Empty(UnityEngine.Engine.Errors);
+		}
+
 		static GameObject LastPlaced() { return (GameObject)Build.Get(LevelManager.Instance, "lastBlockPositioned"); }
 
 		[Fact]

@@ -178,6 +178,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheNewsIndicatorShowsAgainWhenTheWheelBecomesAffordable()
+		{
+			BootToMenu();
+			Image indicator = GameObject.Find("SkinsButton").transform.Find("NewsIndicator").GetComponent<Image>();
+			Assert.False(indicator.enabled && indicator.gameObject.activeInHierarchy);
+			SessionData.CurrentSoftCoin = 500;
+			Host.Wait(0.1f);
+			Assert.True(indicator.enabled && indicator.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
 		public void TheRetryChainEndsAfterTheThirdSpin()
 		{
 			BootToMenu();

@@ -311,22 +311,19 @@ namespace PopupSystem
 
             rightButton.gameObject.SetActive(true);
 
-            // Any listener added by ResetButton is cleared by RemoveAllListeners on the next line,
-            // so after this call the right button runs only the caller's callback.
-            if (resetButton) ResetButton(rightButton);
-
             rightButton.onClick.RemoveAllListeners();
             // A null callback throws here when the button is clicked.
             rightButton.onClick.AddListener(() => PopupManager.rightBtnCallback());
+            // With resetButton the button also closes the dialog, after the caller's callback.
+            if (resetButton) rightButton.onClick.AddListener(() => CloseMessagePopup());
 
             ApplyButtonVisuals(rightButton, popUp.RightButton);
 
             leftButton.gameObject.SetActive(true);
 
-            if (resetButton) ResetButton(leftButton);
-
             leftButton.onClick.RemoveAllListeners();
             leftButton.onClick.AddListener(() => PopupManager.leftBtnCallback());
+            if (resetButton) leftButton.onClick.AddListener(() => CloseMessagePopup());
 
             ApplyButtonVisuals(leftButton, popUp.LeftButton);
 
@@ -347,11 +344,10 @@ namespace PopupSystem
 
             centerButton.gameObject.SetActive(true);
 
-            if (resetButton) ResetButton(centerButton);
-
             centerButton.onClick.RemoveAllListeners();
             // A null callback throws on click, as with the two-button form.
             centerButton.onClick.AddListener(() => PopupManager.centerBtnCallback());
+            if (resetButton) centerButton.onClick.AddListener(() => CloseMessagePopup());
 
             ApplyButtonVisuals(centerButton, popUp.CenterButton);
 
